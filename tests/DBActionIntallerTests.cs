@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Tests
+{
+    public class DBActionIntallerTests
+    {
+        [Fact]
+        public void UninstallKeepsTheDataFileOnYesAndDeletesItOnNo()
+        {
+            string dbpath = Path.GetTempFileName();
+            Uninstall(dbpath, DialogResult.Yes);
+            Assert.True(File.Exists(dbpath));
+            Uninstall(dbpath, DialogResult.No);
+            Assert.False(File.Exists(dbpath));
+            Uninstall(dbpath, DialogResult.No, "Error");
+        }
+
+        // The setup's call waits on each message box, so it runs on a thread of its own.
+        private static void Uninstall(string dbpath, DialogResult answer, string then = null)
+        {
+            Thread setup = new Thread(() => SetupHost.Program.Main(new[] { dbpath }));
+            setup.Start();
+            Answer("Keep information", answer);
+            if (then != null)
+            {
+                Answer(then, DialogResult.OK);
+            }
+
+            Assert.True(setup.Join(10000));
+        }
+
+        // Under Mono a message box is a Form with its caption as Text, closed by a DialogResult.
+        private static void Answer(string caption, DialogResult answer)
+        {
+            Form box = null;
+            Assert.True(SpinWait.SpinUntil(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Text == caption)) != null, 10000));
+            box.Invoke(new Action(() => box.DialogResult = answer));
+        }
+    }
+}
