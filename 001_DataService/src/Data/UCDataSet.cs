@@ -3,9 +3,7 @@ using System.Data;
 
 namespace DataService.Data
 {
-    /// <summary>
-    /// The catalogue in memory: one table for each table or view of UC.db.
-    /// </summary>
+    // The catalogue in memory: one table for each table or view of UC.db.
     public class UCDataSet : DataSet
     {
         public UCDataSet()
@@ -23,10 +21,7 @@ namespace DataService.Data
 
         public DataTable Parameter { get; } = new DataTable("Parameter");
 
-        /// <summary>
-        /// Makes rows of type TRow. The ID of an unsaved row counts down from -1, so it matches
-        /// no saved row; the database numbers the row on insert.
-        /// </summary>
+        // The ID of an unsaved row counts down from -1, so it matches no saved row.
         public class UCDataTable<TRow> : DataTable where TRow : DataRow
         {
             public UCDataTable(string tableName) : base(tableName)

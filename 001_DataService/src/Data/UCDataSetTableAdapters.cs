@@ -4,9 +4,7 @@ using Mono.Data.Sqlite;
 
 namespace DataService.Data.UCDataSetTableAdapters
 {
-    /// <summary>
-    /// Reads and saves the table or view that the adapter's class is named after.
-    /// </summary>
+    // Reads and saves the table or view that the adapter's class is named after.
     public class UCTableAdapter
     {
         // UC.db in the program's data folder, where the setup installs it.
