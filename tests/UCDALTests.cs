@@ -34,9 +34,14 @@ namespace Tests
             UCDAL reader = new UCDAL();
             reader.CollectionFill();
             Assert.Equal(new object[] { "Music", "Films", "Books" }, Values(reader.UCDataService.Collection, "Name"));
+            reader.VolumeFill();
+            reader.UCDataService.Volume.Rows[1]["Name"] = "DVD2";
+            reader.UCDataService.Volume.Rows[0]["Name"] = "CD2";
             reader.CollectionDelete((UCDataSet.CollectionRow)reader.UCDataService.Collection.Rows[0]);
             reader.CollectionUpdate();
-            Assert.Equal(new object[] { "DVD1" }, Values(reader.UCDataService.Volume, "Name"));
+            reader.VolumeUpdate();
+            reader.VolumeFill();
+            Assert.Equal(new object[] { "DVD2" }, Values(reader.UCDataService.Volume, "Name"));
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Data;
 using DataService.Data.UCDataSetTableAdapters;
 using DataService.Data.UCDataSetTableAdapters;
 using DataService.Data;
@@ -74,8 +75,19 @@ namespace DataService
             CollectionTableAdapter collectionTableAdapter = new CollectionTableAdapter();
             collectionTableAdapter.Update(UCDataService.Collection);
             // Volumes are reloaded after collections are saved, so volume rows reflect changes
-            // made on the database side by collection inserts or deletes.
+            // made on the database side by collection inserts or deletes; unsaved volume changes
+            // are put back, but for volumes that the database no longer holds.
+            DataTable volumeChanges = UCDataService.Volume.GetChanges() ?? UCDataService.Volume.Clone();
             VolumeFill();
+            foreach (DataRow change in volumeChanges.Select(null, null, DataViewRowState.OriginalRows))
+            {
+                if (UCDataService.Volume.Rows.Find(change["ID", DataRowVersion.Original]) == null)
+                {
+                    volumeChanges.Rows.Remove(change);
+                }
+            }
+
+            UCDataService.Volume.Merge(volumeChanges);
         }
 
         public UCDataSet.CollectionRow CollectionAddNew()

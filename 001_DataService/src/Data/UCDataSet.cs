@@ -3,7 +3,6 @@ using System.Data;
 
 namespace DataService.Data
 {
-    // The catalogue in memory: one table for each table or view of UC.db.
     public class UCDataSet : DataSet
     {
         public UCDataSet()
@@ -30,6 +29,7 @@ namespace DataService.Data
                 id.AutoIncrement = true;
                 id.AutoIncrementSeed = -1;
                 id.AutoIncrementStep = -1;
+                this.PrimaryKey = new[] { id };
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder)
