@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Data;
 using DataService.Data.UCDataSetTableAdapters;
-using DataService.Data.UCDataSetTableAdapters;
 using DataService.Data;
 
 namespace DataService
